@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class LoginControllV2 : MonoBehaviour
+{
+	public void test()
+	{
+	}
+}
