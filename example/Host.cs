@@ -26,7 +26,7 @@ public static class Host {
 
     // scene NAME, set PATH VALUE, call PATH [ARG], wait SECONDS, print PATH
     public static string Do(string line) {
-        var a = line.Trim().Split(' ', 3);
+        var a = line.TrimStart().Split(' ', 3);
         switch (a[0]) {
             case "scene": SceneManager.LoadScene(a[1]); break;
             case "wait": PlayerLoop.Run(float.Parse(a[1], CultureInfo.InvariantCulture)); break;
