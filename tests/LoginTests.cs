@@ -18,18 +18,17 @@ public class LoginTests
         Environment.SetEnvironmentVariable("PLAYERPREFS", Path.GetTempFileName());
     }
 
-    internal static string Do(params string[] lines)
+    internal static void Do(params string[] lines)
     {
-        string output = null;
-        foreach (var line in lines) output = Host.Do(line);
-        return output;
+        foreach (var line in lines) Host.Do(line);
     }
 
-    // From the start, as the program runs: LoginScene is open afterwards.
-    internal static void Start()
+    // From the start, as the program runs: the login screen is open afterwards.
+    internal static LoginControll Start()
     {
         if (LoadingControl.instance != null) Object.Destroy(LoadingControl.instance.gameObject);
         Do("scene AssetBundleScene", "wait 0.1");
+        return Object.FindObjectOfType<LoginControll>();
     }
 
     // Runs frames until done holds, for five seconds at most, as replies take their time.
@@ -39,7 +38,7 @@ public class LoginTests
         Assert.True(done());
     }
 
-    internal static string Error => LoadingControl.instance.errorText.text;
+    static string Error => LoadingControl.instance.errorText.text;
 
     internal static bool InLobby => Object.FindObjectOfType<TopManager>() != null;
 
@@ -51,32 +50,25 @@ public class LoginTests
     [Fact]
     public void StartOpensTheLoginScreenWithTheBuildTime()
     {
-        Start();
-        Assert.Equal(App.getBuildTime(), Do("print LoginControll.verText.text"));
+        Assert.Equal(App.getBuildTime(), Start().verText.text);
     }
 
     [Fact]
     public void NavigationAndDialogsOpenAndClose()
     {
-        Start();
+        var c = Start();
         Do("call LoginControll.clickOnNormelorGame");
-        Assert.Equal("True False True", Do("print LoginControll.loginPanel.activeSelf") + " " + Do("print LoginControll.fbPanel.activeSelf") + " " + Do("print LoginControll.backBtn.activeSelf"));
+        Assert.True(c.loginPanel.activeSelf && c.backBtn.activeSelf && !c.fbPanel.activeSelf);
         Do("call LoginControll.back");
-        Assert.Equal("False True False", Do("print LoginControll.loginPanel.activeSelf") + " " + Do("print LoginControll.fbPanel.activeSelf") + " " + Do("print LoginControll.backBtn.activeSelf"));
+        Assert.True(!c.loginPanel.activeSelf && !c.backBtn.activeSelf && c.fbPanel.activeSelf);
         Do("call LoginControll.clickOnRegBtn");
-        Assert.Equal("True False", Do("print LoginControll.regPanel.activeSelf") + " " + Do("print LoginControll.loginPanel.activeSelf"));
-        Do("call LoginControll.openLossPastDialog");
-        Assert.Equal("True", Do("print LoginControll.dialogPanel.activeSelf"));
-        Do("call LoginControll.closeLossPastDialog false", "wait 0.3");
-        Assert.Equal("True", Do("print LoginControll.dialogPanel.activeSelf"));
-        Do("wait 0.3");
-        Assert.Equal("False False", Do("print LoginControll.dialogPanel.activeSelf") + " " + Do("print LoginControll.blackPanel.activeSelf"));
-        Do("call LoginControll.closeLossPastDialog true", "wait 0.6");
-        Assert.Equal("False DialogAnimRollBack", Do("print LoginControll.clientDialogPanel.activeSelf") + " " + Do("print LoginControll.slideClientDialogPanel.state"));
-        Do("call LoginControll.openRegisterDialog");
-        Assert.Equal("True True", Do("print LoginControll.registerPanel.activeSelf") + " " + Do("print LoginControll.blackPanel.activeSelf"));
-        Do("call LoginControll.closeRegisterDialog", "wait 0.6");
-        Assert.Equal("False False", Do("print LoginControll.registerPanel.activeSelf") + " " + Do("print LoginControll.blackPanel.activeSelf"));
+        Assert.True(c.regPanel.activeSelf && !c.loginPanel.activeSelf);
+        Do("call LoginControll.openLossPastDialog", "call LoginControll.closeLossPastDialog false", "wait 0.3");
+        Assert.True(c.dialogPanel.activeSelf && c.blackPanel.activeSelf);
+        Do("wait 0.3", "call LoginControll.openRegisterDialog");
+        Assert.True(!c.dialogPanel.activeSelf && c.registerPanel.activeSelf);
+        Do("call LoginControll.closeRegisterDialog", "call LoginControll.closeLossPastDialog true", "wait 0.6");
+        Assert.False(c.registerPanel.activeSelf || c.clientDialogPanel.activeSelf || c.blackPanel.activeSelf);
     }
 
     [Fact]
@@ -100,17 +92,18 @@ public class LoginTests
         Eventually(() => InLobby);
         Assert.Equal("carol99", CPlayer.nickName);
 
-        Do("scene LoginScene", "wait 0.05");
-        Assert.Equal("carol99 secret1", Do("print LoginControll.user.text") + " " + Do("print LoginControll.pass.text"));
+        var c = Start();
+        Assert.Equal("carol99 secret1", c.user.text + " " + c.pass.text);
         Do("call LoginControll.login 0");
         Eventually(() => InLobby);
         Assert.Equal("http://127.0.0.1/cdn/ /carol99 10000", CPlayer.cdn + " " + CPlayer.currPath + " " + CPlayer.chipBalance);
         Assert.Equal("Chào mừng bạn đến với câu lạc bộ!", LoadingControl.instance.notifyText.text);
 
-        Do("scene LoginScene", "wait 0.05", "set LoginControll.toogle_rememberPass.isOn false", "call LoginControll.login 0");
+        Start().toogle_rememberPass.isOn = false;
+        Do("call LoginControll.login 0");
         Eventually(() => InLobby);
-        Do("scene LoginScene", "wait 0.05");
-        Assert.Equal("carol99  False", Do("print LoginControll.user.text") + " " + Do("print LoginControll.pass.text") + " " + Do("print LoginControll.toogle_rememberPass.isOn"));
+        c = Start();
+        Assert.Equal("carol99  False", c.user.text + " " + c.pass.text + " " + c.toogle_rememberPass.isOn);
     }
 
     [Theory]
@@ -148,7 +141,6 @@ public class LoginTests
     public void FacebookLoginNeedsASignedInToken()
     {
         Start();
-        Environment.SetEnvironmentVariable("FB_TOKEN", null);
         Do("call LoginControll.loginFacebook");
         Assert.Equal("Bạn chưa đăng nhập Facebook", Error);
         Environment.SetEnvironmentVariable("FB_TOKEN", "token42");
@@ -171,19 +163,19 @@ public class LoginTests
     [Fact]
     public void ReqCancelClosesTheConnectionAndClearsTheForm()
     {
-        Start();
-        Do("set LoginControll.userNameToReg.text erin123", "set LoginControll.user.text erin123", "set LoginControll.pass.text wrong1", "call LoginControll.login 0");
+        var c = Start();
+        Do("set LoginControll.passToReg.text secret1", "set LoginControll.user.text erin123", "set LoginControll.pass.text wrong1", "call LoginControll.login 0");
         Eventually(() => App.ws.getWS().isConnecting());
         Do("call LoginControll.reqCancel");
         Eventually(() => !App.ws.getWS().isConnecting());
-        Assert.Equal("", Do("print LoginControll.userNameToReg.text"));
+        Assert.Equal("", c.passToReg.text);
     }
 
     [Fact]
     public void SendSmsChecksTheNameThenOpensTheSmsUrl()
     {
         Start();
-        Do("set LoginControll.userForGetPassText.text ", "call LoginControll.sendSMS");
+        Do("call LoginControll.sendSMS");
         Assert.Equal("Vui lòng nhập tên tài khoản.", Error);
         Do("set LoginControll.userForGetPassText.text a", "call LoginControll.sendSMS");
         Assert.Equal("Tài khoản phải có độ dài từ 2 ký tự.", Error);

@@ -55,7 +55,7 @@ public class PushTests
     {
         Login();
         LoginTests.Do("scene " + controller, "wait 0.05", "set CPlayer.gameName " + gameName);
-        Push("BALANCE_CHANGED b:2 l:777 l:0", () => LoginTests.Do("print " + controller + ".balanceTexts[2].text") == "777");
+        Push("BALANCE_CHANGED b:2 l:777 l:0", () => Host.Do("print " + controller + ".balanceTexts[2].text") == "777");
     }
 
     [Fact]

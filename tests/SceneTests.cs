@@ -28,13 +28,11 @@ public class SceneTests
     [Fact]
     public void BasicsMoveRelativeToTheStartAndYoyo()
     {
-        Host.Do("scene Basics");
-        Host.Do("set Basics.cubeA.position 1,0,0");
-        Host.Do("wait 1.03");
+        LoginTests.Do("scene Basics", "set Basics.cubeA.position 1,0,0", "wait 1.03");
         var b = Object.FindObjectOfType<Basics>();
         Near(-1, 2, 0, b.cubeA.position);
         Near(-2, 2, 0, b.cubeB.position);
-        Host.Do("wait 0.5");
+        LoginTests.Do("wait 0.5");
         Near(-0.45f, 1.45f, 0, b.cubeA.position);
         Near(-1.45f, 1.45f, 0, b.cubeB.position);
     }
@@ -42,13 +40,12 @@ public class SceneTests
     [Fact]
     public void SequenceMovesRotatesThenScalesAndYoyos()
     {
-        Host.Do("scene Sequences");
-        Host.Do("wait 2.03");
+        LoginTests.Do("scene Sequences", "wait 2.03");
         var t = Object.FindObjectOfType<Sequences>().target;
         Near(4, 2, 0, t.position);
         Near(1, 0.2f, 1, t.localScale);
         Near(-0.707f, 0, -0.707f, t.localToWorldMatrix.MultiplyPoint(new Vector3(1, 0, 0)) - t.position);
-        Host.Do("wait 1");
+        LoginTests.Do("wait 1");
         Near(2.95f, 2, 0, t.position);
         Near(1, 1, 1, t.localScale);
     }
@@ -56,38 +53,31 @@ public class SceneTests
     [Fact]
     public void BoardDealsFiresFadesHidesAndStartsAgain()
     {
-        Host.Do("scene BoardDK");
-        Host.Do("wait 0.6");
+        LoginTests.Do("scene BoardDK", "wait 0.6");
         var board = Object.FindObjectOfType<BoardDK>();
         var cards = board.cardList;
         Assert.All(cards, c => Assert.Equal(board.holder.transform, c.transform.parent));
         Assert.InRange(((RectTransform)cards[2].transform).anchoredPosition.x, 920, 950);
-        Host.Do("set BoardDK.cardList[0].transform.position 0,190,0");
-        Host.Do("set BoardDK.cardList[1].transform.position 0,190,0");
-        Host.Do("call BoardDK.fireCard");
+        LoginTests.Do("set BoardDK.cardList[0].transform.position 0,190,0", "set BoardDK.cardList[1].transform.position 0,190,0", "call BoardDK.fireCard");
         Assert.False(cards[0].GetComponent<CanvasGroup>().blocksRaycasts);
         Assert.True(cards[2].GetComponent<CanvasGroup>().blocksRaycasts);
-        Host.Do("wait 0.5");
-        Host.Do("call BoardDK.fireCard");
-        Host.Do("wait 0.4");
+        LoginTests.Do("wait 0.5", "call BoardDK.fireCard", "wait 0.4");
         Assert.Equal(0.5f, cards[1].GetComponent<CanvasGroup>().alpha);
         Assert.Equal(1f, cards[2].GetComponent<CanvasGroup>().alpha);
         Host.Do("call BoardDK.fireCard");
         Assert.False(cards[0].gameObject.activeSelf);
         Assert.True(cards[2].gameObject.activeSelf);
 
-        Host.Do("call BoardDK.startMatch");
+        LoginTests.Do("call BoardDK.startMatch");
         Assert.All(cards, c => Assert.True(c.gameObject.activeSelf && c.GetComponent<CanvasGroup>().alpha == 1 && c.transform.parent == board.defaultHolder.transform));
-        Host.Do("call BoardDK.fireCard");
-        Host.Do("call BoardDK.fireCard");
+        LoginTests.Do("call BoardDK.fireCard", "call BoardDK.fireCard");
         Assert.True(cards[0].gameObject.activeSelf);
     }
 
     [Fact]
     public void CombineChildrenMakesOneMeshPerMaterialInLocalSpace()
     {
-        Host.Do("scene CombineChildren");
-        Host.Do("wait 0.05");
+        LoginTests.Do("scene CombineChildren", "wait 0.05");
         var c = Object.FindObjectOfType<CombineChildren>();
         var combined = c.GetComponentsInChildren<MeshFilter>().Where(f => f.name == "Combined mesh").ToDictionary(f => f.GetComponent<Renderer>().sharedMaterial.name, f => f.mesh);
         Assert.Equal(2, combined.Count);
@@ -102,32 +92,26 @@ public class SceneTests
     public void MorePanelSwapsWithTheMiniGamePanel()
     {
         LoginTests.Start();
-        Host.Do("scene LobbyScene");
-        Host.Do("call MorePanel.openPanel");
-        Assert.False(LoadingControl.instance.miniGamePanel.activeSelf);
-        Assert.Equal("True", Host.Do("print MorePanel.gameObject.activeSelf"));
-        Host.Do("call MorePanel.closePanel");
-        Assert.True(LoadingControl.instance.miniGamePanel.activeSelf);
-        Assert.Equal("False", Host.Do("print MorePanel.gameObject.activeSelf"));
+        LoginTests.Do("scene LobbyScene", "call MorePanel.openPanel");
+        var more = Object.FindObjectOfType<MorePanel>().gameObject;
+        Assert.True(more.activeSelf && !LoadingControl.instance.miniGamePanel.activeSelf);
+        LoginTests.Do("call MorePanel.closePanel");
+        Assert.True(!more.activeSelf && LoadingControl.instance.miniGamePanel.activeSelf);
     }
 
     [Fact]
     public void RulesShowAndTabsSwitchThenCloseReturnsToTheFirst()
     {
-        Host.Do("scene LobbyScene");
-        Host.Do("wait 0.05");
+        LoginTests.Do("scene LobbyScene", "wait 0.05");
         var r = Object.FindObjectOfType<RulePanelControll>();
         Assert.StartsWith("Quy định chung", r.mainTxts[0].text);
         Assert.StartsWith("Tiến lên", r.rulesTxt.text);
-        Host.Do("set RulePanelControll.topToggle[2].isOn true");
-        Host.Do("call RulePanelControll.changeTopToggle 2");
-        Host.Do("set RulePanelControll.botToggle[3].isOn true");
-        Host.Do("call RulePanelControll.changeBotToggle 3");
+        LoginTests.Do("set RulePanelControll.topToggle[2].isOn true", "call RulePanelControll.changeTopToggle 2", "set RulePanelControll.botToggle[3].isOn true", "call RulePanelControll.changeBotToggle 3");
         Assert.False(r.mainPanel[0].activeSelf);
         Assert.True(r.mainPanel[2].activeSelf);
         Assert.StartsWith("Xì tố", r.rulesTxt.text);
         Assert.False(r.botToggle[0].isOn);
-        Host.Do("call RulePanelControll.Close");
+        LoginTests.Do("call RulePanelControll.Close");
         Assert.True(r.mainPanel[0].activeSelf);
         Assert.False(r.mainPanel[2].activeSelf);
         Assert.StartsWith("Tiến lên", r.rulesTxt.text);
@@ -137,15 +121,13 @@ public class SceneTests
     [Fact]
     public void TopManagerKeepsTheFirstUntilItsSceneIsGone()
     {
-        Host.Do("scene LobbyScene");
-        Host.Do("wait 0.05");
+        LoginTests.Do("scene LobbyScene", "wait 0.05");
         var first = TopManager.instance;
         var copy = new GameObject().AddComponent<TopManager>();
-        Host.Do("wait 0.05");
+        LoginTests.Do("wait 0.05");
         Assert.True(copy == null);
         Assert.Same(first, TopManager.instance);
-        Host.Do("scene LobbyScene");
-        Host.Do("wait 0.05");
+        LoginTests.Do("scene LobbyScene", "wait 0.05");
         Assert.NotSame(first, TopManager.instance);
         Assert.True(TopManager.instance != null);
     }
