@@ -64,14 +64,15 @@ public class SceneTests
         LoginTests.Do("wait 0.5", "call BoardDK.fireCard", "wait 0.4");
         Assert.Equal(0.5f, cards[1].GetComponent<CanvasGroup>().alpha);
         Assert.Equal(1f, cards[2].GetComponent<CanvasGroup>().alpha);
-        Host.Do("call BoardDK.fireCard");
+        LoginTests.Do("call BoardDK.fireCard");
         Assert.False(cards[0].gameObject.activeSelf);
         Assert.True(cards[2].gameObject.activeSelf);
 
-        LoginTests.Do("call BoardDK.startMatch");
+        LoginTests.Do("set BoardDK.cardList[2].transform.position 0,190,0", "call BoardDK.fireCard", "call BoardDK.startMatch");
         Assert.All(cards, c => Assert.True(c.gameObject.activeSelf && c.GetComponent<CanvasGroup>().alpha == 1 && c.transform.parent == board.defaultHolder.transform));
-        LoginTests.Do("call BoardDK.fireCard", "call BoardDK.fireCard");
-        Assert.True(cards[0].gameObject.activeSelf);
+        LoginTests.Do("call BoardDK.fireCard", "wait 0.4");
+        Assert.False(cards[2].isFaded);
+        Assert.Equal(1f, cards[2].GetComponent<CanvasGroup>().alpha);
     }
 
     [Fact]
