@@ -44,7 +44,7 @@ public static class Host {
         return null;
     }
 
-    // A component type in the scene or a static class, then members and [index]; with a value, sets the last member.
+    // A component type in the scene or a static class, then members, [index] or a component's type name; with a value, sets the last member.
     static object Resolve(string path, string value = null) {
         var parts = path.Split('.');
         var type = typeof(App).Assembly.GetType(parts[0]);
@@ -60,8 +60,8 @@ public static class Host {
                 else p.SetValue(target, Convert(value, p.PropertyType));
                 return null;
             }
-            o = f != null ? f.GetValue(target) : p.GetValue(target);
-            if (m.Groups[2].Success) o = ((IList)o)[int.Parse(m.Groups[2].Value)];
+            o = f != null ? f.GetValue(target) : p != null ? p.GetValue(target) : ((Component)o).GetComponent(m.Groups[1].Value);
+            if (m.Groups[2].Success) o = ((IEnumerable)o).Cast<object>().ElementAt(int.Parse(m.Groups[2].Value));
         }
         return o;
     }
