@@ -69,7 +69,7 @@ public class GameServer : WebSocketBehavior {
                 req.readAscii();
                 var name = req.readAscii();
                 if (accounts.ContainsKey(name)) { Alert("Tên tài khoản đã tồn tại."); return; }
-                accounts[name] = new Account { id = accounts.Count + 1, name = name, pass = req.readAscii() };
+                Find(name, name).pass = req.readAscii();
                 break;
             case "LOGIN_EX":
             case "LOGIN_NEW":
