@@ -94,16 +94,16 @@ public static class Host {
                 }
             }
             if (c is CombineChildren) {
-                // Two children share material A, one has B, and the last has both.
+                // Two children share material A, one has B, the next has both, and the last has no renderer.
                 c.transform.position = new Vector3(10, 0, 0);
                 Material ma = new() { name = "A" }, mb = new() { name = "B" };
                 var materials = new[] { new[] { ma }, new[] { ma }, new[] { mb }, new[] { ma, mb } };
-                for (int i = 0; i < 4; i++) {
+                for (int i = 0; i < 5; i++) {
                     var part = new GameObject("part" + i);
                     part.transform.SetParent(c.transform);
                     part.transform.localPosition = new Vector3(i, i, 0);
                     part.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { Vector3.zero, new Vector3(1, 0, 0), new Vector3(0, 1, 0) }, triangles = new[] { 0, 1, 2 } };
-                    part.AddComponent<MeshRenderer>().sharedMaterials = materials[i];
+                    if (i < 4) part.AddComponent<MeshRenderer>().sharedMaterials = materials[i];
                 }
             }
         }

@@ -35,7 +35,7 @@ public class CombineChildren : MonoBehaviour
         {
             if (mf.sharedMesh == null) continue;
             Renderer curRenderer = mf.GetComponent<Renderer>();
-            if (curRenderer.sharedMaterial == null) continue;
+            if (curRenderer == null || curRenderer.sharedMaterial == null) continue;
             // Renderers with several materials are left alone and keep drawing separately.
             if (curRenderer.sharedMaterials.Length > 1)
                 continue;

@@ -752,12 +752,11 @@ public class LoginControll : MonoBehaviour
 		{
 			useNameTemp = userNameToReg.text;
 			passTemp = passToReg.text;
+			if (useNameTemp.Length > 4)
+			{
+				login("req");
+			}
 		}, isCompres: true);
-		yield return new WaitForSeconds(0.5f);
-		if (useNameTemp.Length > 4)
-		{
-			login("req");
-		}
 	}
 
 	public void reqCancel()

@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -88,6 +90,9 @@ public class LoginTests
     public void RegisterLogsInThenTheRememberedLoginReachesTheLobby()
     {
         Start();
+        // The server's reply comes later than the client's first half second.
+        var accounts = typeof(GameServer).GetField("accounts", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        new Thread(() => { lock (accounts) Thread.Sleep(2500); }).Start();
         Register("carol99", "secret1", "secret1");
         Eventually(() => InLobby);
         Assert.Equal("carol99", CPlayer.nickName);

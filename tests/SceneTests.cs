@@ -86,7 +86,7 @@ public class SceneTests
         Near(1, 1, 0, combined["A"].vertices[3]);
         Near(2, 3, 0, combined["B"].vertices[2]);
         var parts = c.transform.Cast<Transform>().Where(t => t.name.StartsWith("part")).ToArray();
-        Assert.Equal(new[] { false, false, false, true }, parts.Select(p => p.GetComponent<Renderer>() != null));
+        Assert.Equal(new[] { false, false, false, true, false }, parts.Select(p => p.GetComponent<Renderer>() != null));
     }
 
     [Fact]
