@@ -99,7 +99,7 @@ public class LoginControll : MonoBehaviour
 		verText.text = App.getBuildTime();
 		LoadingControl.instance.blackPanel.SetActive(false);
 		CPlayer.clear();
-		Vector2[] array = new Vector2[7]
+		Vector2[] cardTargets = new Vector2[]
 		{
 			new Vector2(1285f, 312f),
 			new Vector2(950f, -500f),
@@ -109,23 +109,23 @@ public class LoginControll : MonoBehaviour
 			new Vector2(1267f, 550f),
 			new Vector2(-147f, -22f)
 		};
-		for (int i = 0; i < 7; i++)
+		for (int i = 0; i < cardTargets.Length; i++)
 		{
 			int o = i;
 			DOTween.To(() => cardRtfs[o].anchoredPosition, delegate(Vector2 x)
 			{
 				cardRtfs[o].anchoredPosition = x;
-			}, array[i], (i <= 2) ? 20f : UnityEngine.Random.RandomRange(45f, 50f)).SetId("cardxx" + o);
+			}, cardTargets[i], (i <= 2) ? 20f : UnityEngine.Random.RandomRange(45f, 50f)).SetId("cardxx" + o);
 		}
 		if (CPlayer.preScene == "Login")
 		{
 			slideSceneAnim.Play("SlideLoginSceneRewindAnim");
 		}
-		string @string = PlayerPrefs.GetString("rememberPass");
-		string string2 = PlayerPrefs.GetString("user");
-		string string3 = PlayerPrefs.GetString("pass");
-		user.text = string2;
-		if (@string != "true" && @string != string.Empty)
+		string rememberPass = PlayerPrefs.GetString("rememberPass");
+		string savedUser = PlayerPrefs.GetString("user");
+		string savedPass = PlayerPrefs.GetString("pass");
+		user.text = savedUser;
+		if (rememberPass != "true" && rememberPass != string.Empty)
 		{
 			toogle_rememberPass.isOn = false;
 			pass.text = string.Empty;
@@ -133,7 +133,7 @@ public class LoginControll : MonoBehaviour
 		else
 		{
 			toogle_rememberPass.isOn = true;
-			pass.text = string3;
+			pass.text = savedPass;
 		}
 	}
 
@@ -268,10 +268,10 @@ public class LoginControll : MonoBehaviour
 		string language = "vi-VN";
 		string username = string.Empty;
 		string password = string.Empty;
-		OutBounMessage reqqq = new OutBounMessage((!(loginType == "fb")) ? "LOGIN_EX" : "LOGIN_NEW");
-		reqqq.addHead();
-		reqqq.writeAcii(clientVersion);
-		reqqq.writeAcii(language);
+		OutBounMessage req = new OutBounMessage((loginType != "fb") ? "LOGIN_EX" : "LOGIN_NEW");
+		req.addHead();
+		req.writeAcii(clientVersion);
+		req.writeAcii(language);
 		switch (loginType)
 		{
 		case "0":
@@ -293,25 +293,25 @@ public class LoginControll : MonoBehaviour
 			}
 			username = user.text;
 			password = pass.text;
-			reqqq.writeByte(0);
-			reqqq.writeAcii(username);
-			reqqq.writeString(password);
+			req.writeByte(0);
+			req.writeAcii(username);
+			req.writeString(password);
 			break;
 		case "fb":
-			reqqq.writeByte(12);
-			reqqq.writeLongAcii(fbToken);
-			reqqq.writeAcii(App.getProvider());
+			req.writeByte(12);
+			req.writeLongAcii(fbToken);
+			req.writeAcii(App.getProvider());
 			CPlayer.fbToken = fbToken;
 			break;
 		case "req":
 			username = useNameTemp;
 			password = passTemp;
-			reqqq.writeByte(0);
-			reqqq.writeAcii(username);
-			reqqq.writeString(password);
+			req.writeByte(0);
+			req.writeAcii(username);
+			req.writeString(password);
 			break;
 		}
-		reqqq.writeByte(1);
+		req.writeByte(1);
 		if (loginType != "req")
 		{
 			App.start();
@@ -320,7 +320,7 @@ public class LoginControll : MonoBehaviour
 				yield return StartCoroutine(App.ws.getWS().Connect());
 			}
 		}
-		App.ws.send(reqqq.getReq(), delegate(InBoundMessage res)
+		App.ws.send(req.getReq(), delegate(InBoundMessage res)
 		{
 			PlayerPrefs.SetString("logtype", loginType);
 			PlayerPrefs.SetString("clickFB", "false");
@@ -363,15 +363,15 @@ public class LoginControll : MonoBehaviour
 		}
 		App.ws.send(req.getReq(), delegate(InBoundMessage res)
 		{
-			long l = res.readLong();
-			string a = res.readAscii();
-			string text = res.readString(converUTF8: false);
-			string text2 = res.readString(converUTF8: false);
-			string bigText = res.readString(converUTF8: false);
-			bool flag = res.readByte() == 1;
-			CPlayer.id = l;
-			CPlayer.shouldShowRefine = bigText;
-			if (flag)
+			long id = res.readLong();
+			res.readAscii();
+			res.readString(converUTF8: false);
+			res.readString(converUTF8: false);
+			string refineText = res.readString(converUTF8: false);
+			bool showRefine = res.readByte() == 1;
+			CPlayer.id = id;
+			CPlayer.shouldShowRefine = refineText;
+			if (showRefine)
 			{
 				LoadingControl.instance._showRefineDialog(true);
 			}
@@ -394,7 +394,7 @@ public class LoginControll : MonoBehaviour
 		App.ws.sendHandler(msg2.getReq(), delegate(InBoundMessage res_PM)
 		{
 			App.trace("RECV [PM.CREATE]");
-			long l = res_PM.readLong();
+			res_PM.readLong();
 			string fromId = res_PM.readAscii();
 			string message = res_PM.readStrings(allowEmpty: true);
 			LoadingControl.instance.receiveMess(fromId, message);
@@ -404,15 +404,15 @@ public class LoginControll : MonoBehaviour
 		App.ws.sendHandler(msg3.getReq(), delegate(InBoundMessage res)
 		{
 			App.trace("RECV [BALANCE_CHANGED]");
-			sbyte b = res.readByte();
-			long num = res.readLong();
-			long num2 = res.readLong();
-			if (b < 0)
+			sbyte seat = res.readByte();
+			long chip = res.readLong();
+			long man = res.readLong();
+			if (seat < 0)
 			{
-				CPlayer.chipBalance = num;
-				CPlayer.manBalance = num2;
-				CPlayer.change("chip", num);
-				CPlayer.change("man", num2);
+				CPlayer.chipBalance = chip;
+				CPlayer.manBalance = man;
+				CPlayer.change("chip", chip);
+				CPlayer.change("man", man);
 			}
 			else
 			{
@@ -421,49 +421,49 @@ public class LoginControll : MonoBehaviour
 				case "1":
 					if (TLMNControler.instance != null)
 					{
-						TLMNControler.instance.balanceChanged(b, num, num2);
+						TLMNControler.instance.balanceChanged(seat, chip, man);
 					}
 					break;
 				case "xocdia":
 					if (XocDiaControler.instance != null)
 					{
-						XocDiaControler.instance.balanceChanged(b, num, num2);
+						XocDiaControler.instance.balanceChanged(seat, chip, man);
 					}
 					break;
 				case "maubinh":
 					if (MauBinhController.instance != null)
 					{
-						MauBinhController.instance.balanceChanged(b, num, num2);
+						MauBinhController.instance.balanceChanged(seat, chip, man);
 					}
 					break;
 				case "0":
 					if (PhomController.instance != null)
 					{
-						PhomController.instance.balanceChanged(b, num, num2);
+						PhomController.instance.balanceChanged(seat, chip, man);
 					}
 					break;
 				case "xito":
 					if (XiToController.instance != null)
 					{
-						XiToController.instance.balanceChanged(b, num, num2);
+						XiToController.instance.balanceChanged(seat, chip, man);
 					}
 					break;
 				case "blackjack":
 					if (XiDachController.instance != null)
 					{
-						XiDachController.instance.balanceChanged(b, num, num2);
+						XiDachController.instance.balanceChanged(seat, chip, man);
 					}
 					break;
 				case "chan":
 					if (ChanController.instance != null)
 					{
-						ChanController.instance.balanceChanged(b, num, num2);
+						ChanController.instance.balanceChanged(seat, chip, man);
 					}
 					break;
 				case "poker":
 					if (PokerController.instance != null)
 					{
-						PokerController.instance.balanceChanged(b, num, num2);
+						PokerController.instance.balanceChanged(seat, chip, man);
 					}
 					break;
 				}
@@ -471,18 +471,18 @@ public class LoginControll : MonoBehaviour
 		});
 		OutBounMessage msg4 = new OutBounMessage("BROADCAST");
 		msg4.addHead();
-		App.ws.sendHandler(msg4.getReq(), delegate(InBoundMessage res_BRAODCAST)
+		App.ws.sendHandler(msg4.getReq(), delegate(InBoundMessage res_BROADCAST)
 		{
 			App.trace("RECV [BROADCAST]");
-			string uid = res_BRAODCAST.readAscii();
-			string text = res_BRAODCAST.readStrings(allowEmpty: true);
-			string abc = res_BRAODCAST.readAscii();
-			int num = res_BRAODCAST.readByte();
-			if (num == 2)
+			string uid = res_BROADCAST.readAscii();
+			string text = res_BROADCAST.readStrings(allowEmpty: true);
+			string abc = res_BROADCAST.readAscii();
+			int type = res_BROADCAST.readByte();
+			if (type == 2)
 			{
 				LoadingControl.instance.showBroadcastMessage(2, uid, text, abc, LoadingControl.CHANNEL_TABLE);
 			}
-			if (num == 1)
+			if (type == 1)
 			{
 				LoadingControl.instance.showBroadcastMessage(1, uid, text, abc, LoadingControl.CHANNEL_TABLE);
 			}
@@ -492,7 +492,7 @@ public class LoginControll : MonoBehaviour
 		App.ws.sendHandler(msg5.getReq(), delegate(InBoundMessage resChat)
 		{
 			App.trace("RECV [CHAT.MSG]");
-			sbyte b = resChat.readByte();
+			resChat.readByte();
 			string id = resChat.readAscii();
 			string message = resChat.readString(converUTF8: false);
 			LoadingControl.instance.chatMSGRecv(LoadingControl.CHANNEL_GENERAL, id, message);
@@ -502,15 +502,15 @@ public class LoginControll : MonoBehaviour
 		App.ws.sendHandler(msg6.getReq(), delegate(InBoundMessage res_Alert)
 		{
 			App.trace("RECV [ALERT]");
-			string bigText = res_Alert.readString(converUTF8: false);
-			sbyte b = res_Alert.readByte();
-			if (bigText.Contains("không được vào chơi do không đủ chip"))
+			string message = res_Alert.readString(converUTF8: false);
+			res_Alert.readByte();
+			if (message.Contains("không được vào chơi do không đủ chip"))
 			{
-				LoadingControl.instance.notEnoughChip(App.formatToUserContent(bigText));
+				LoadingControl.instance.notEnoughChip(App.formatToUserContent(message));
 			}
 			else
 			{
-				App.showErr(App.formatToUserContent(bigText));
+				App.showErr(App.formatToUserContent(message));
 			}
 		});
 		OutBounMessage msg7 = new OutBounMessage("INVITE");
@@ -521,13 +521,13 @@ public class LoginControll : MonoBehaviour
 			{
 				string id = res_invite.readAscii();
 				sbyte gId = res_invite.readByte();
-				short num = res_invite.readShort();
+				short tableId = res_invite.readShort();
 				string name = res_invite.readString(converUTF8: false);
-				sbyte b = res_invite.readByte();
-				sbyte b2 = res_invite.readByte();
+				res_invite.readByte();
+				sbyte level = res_invite.readByte();
 				if (TableList.instance != null && !LoadingControl.instance.bandInvitation)
 				{
-					TableList.instance.beInvited(b2, gId, num, name);
+					TableList.instance.beInvited(level, gId, tableId, name);
 				}
 			}
 			catch
@@ -547,8 +547,7 @@ public class LoginControll : MonoBehaviour
 	{
 		for (int i = 0; i < 7; i++)
 		{
-			int j = i;
-			DOTween.Kill("cardxx" + j);
+			DOTween.Kill("cardxx" + i);
 		}
 		LoadingControl.instance.blackkkkkk.SetActive(value: true);
 		CPlayer.preScene = "Login";
@@ -567,18 +566,13 @@ public class LoginControll : MonoBehaviour
 		outBounMessage.writeAcii(string.Empty);
 		App.ws.send(outBounMessage.getReq(), delegate(InBoundMessage res)
 		{
-			string nickName = res.readAscii();
-			CPlayer.nickName = nickName;
+			CPlayer.nickName = res.readAscii();
 			CPlayer.fullName = res.readString(converUTF8: false);
-			string avatar = res.readAscii();
-			CPlayer.avatar = avatar;
+			CPlayer.avatar = res.readAscii();
 			res.readByte();
-			long chipBalance = res.readLong();
-			CPlayer.chipBalance = chipBalance;
-			long manBalance = res.readLong();
-			CPlayer.manBalance = manBalance;
-			string phoneNumber = res.readAscii();
-			CPlayer.phoneNumber = phoneNumber;
+			CPlayer.chipBalance = res.readLong();
+			CPlayer.manBalance = res.readLong();
+			CPlayer.phoneNumber = res.readAscii();
 			LoadingControl.instance.blackkkkkk.SetActive(value: true);
 			StartCoroutine(openLobby());
 		}, isCompres: true);
@@ -593,11 +587,7 @@ public class LoginControll : MonoBehaviour
 			StartCoroutine(_login("fb"));
 			return;
 		}
-		List<string> list = new List<string>();
-		list.Add("public_profile");
-		list.Add("email");
-		list.Add("user_friends");
-		List<string> permissions = list;
+		List<string> permissions = new List<string> { "public_profile", "email", "user_friends" };
 		FB.LogInWithReadPermissions(permissions, AuthCallback);
 	}
 
@@ -635,8 +625,7 @@ public class LoginControll : MonoBehaviour
 	{
 		if (FB.IsLoggedIn)
 		{
-			AccessToken currentAccessToken = AccessToken.CurrentAccessToken;
-			fbToken = AccessToken.CurrentAccessToken.TokenString.ToString();
+			fbToken = AccessToken.CurrentAccessToken.TokenString;
 			App.trace("FROM LOG");
 			LoadingControl.instance.loadingScene.SetActive(value: true);
 			StartCoroutine(_login("fb"));
@@ -736,19 +725,19 @@ public class LoginControll : MonoBehaviour
 		{
 			yield return StartCoroutine(App.ws.getWS().Connect());
 		}
-		OutBounMessage reqqq = new OutBounMessage("REGISTER_ACCOUNT_EX");
-		reqqq.addHead();
+		OutBounMessage req = new OutBounMessage("REGISTER_ACCOUNT_EX");
+		req.addHead();
 		string provider = App.getProvider();
-		reqqq.writeAcii(provider);
-		reqqq.writeAcii(userNameToReg.text);
-		reqqq.writeAcii(passToReg.text);
-		reqqq.writeAcii("0");
+		req.writeAcii(provider);
+		req.writeAcii(userNameToReg.text);
+		req.writeAcii(passToReg.text);
+		req.writeAcii("0");
 		int num = PlayerPrefs.GetInt("reqTime", 0);
 		num++;
-		reqqq.writeInt(num);
-		reqqq.writeAcii(string.Empty);
+		req.writeInt(num);
+		req.writeAcii(string.Empty);
 		PlayerPrefs.SetInt("reqTime", num);
-		App.ws.send(reqqq.getReq(), delegate
+		App.ws.send(req.getReq(), delegate
 		{
 			useNameTemp = userNameToReg.text;
 			passTemp = passToReg.text;
