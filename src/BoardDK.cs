@@ -41,9 +41,9 @@ public class BoardDK : MonoBehaviour
         {
             if (fadeCardList[i].isFaded)
             {
-                var mCdtmp = fadeCardList[i];
+                var card = fadeCardList[i];
                 fadeCardList.RemoveAt(i);
-                mCdtmp.gameObject.SetActive(false);
+                card.gameObject.SetActive(false);
             }
             else
             {
