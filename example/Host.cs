@@ -98,12 +98,12 @@ public static class Host {
                 c.transform.position = new Vector3(10, 0, 0);
                 Material ma = new() { name = "A" }, mb = new() { name = "B" };
                 var materials = new[] { new[] { ma }, new[] { ma }, new[] { mb }, new[] { ma, mb } };
-                for (int i = 0; i < 5; i++) {
+                for (int i = 0; i <= materials.Length; i++) {
                     var part = new GameObject("part" + i);
                     part.transform.SetParent(c.transform);
                     part.transform.localPosition = new Vector3(i, i, 0);
                     part.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { Vector3.zero, new Vector3(1, 0, 0), new Vector3(0, 1, 0) }, triangles = new[] { 0, 1, 2 } };
-                    if (i < 4) part.AddComponent<MeshRenderer>().sharedMaterials = materials[i];
+                    if (i < materials.Length) part.AddComponent<MeshRenderer>().sharedMaterials = materials[i];
                 }
             }
         }
